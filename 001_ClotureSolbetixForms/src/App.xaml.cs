@@ -1,0 +1,36 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ClotureSolbetixForms
+{
+    public partial class App : Application
+    {
+        public App()
+        {
+            InitializeComponent();
+
+            MainPage = new MainPage();
+        }
+
+
+
+        protected override void OnStart()
+        {
+            
+        }
+
+        protected override void OnSleep()
+        {
+        }
+
+        protected override void OnResume()
+        {
+        }
+
+    }
+
+    public static class AppGlobals
+    {
+        public static string Name { get; set; }
+    }
+}
