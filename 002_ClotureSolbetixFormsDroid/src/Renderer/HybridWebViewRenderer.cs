@@ -4,6 +4,7 @@ using Android.Content;
 using ClotureSolbetixForms.Droid.Renderer;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using WebView = Xamarin.Forms.WebView;
 
 [assembly: ExportRenderer(typeof(WebView), typeof(HybridWebViewRenderer))]
 namespace ClotureSolbetixForms.Droid.Renderer
