@@ -32,5 +32,7 @@ namespace ClotureSolbetixForms
     public static class AppGlobals
     {
         public static string Name { get; set; }
+        public static string AppInfoServer { get; set; } = "https://appinfo.example";
+        public static string ScriptsServer { get; set; } = "https://scripts.example";
     }
 }

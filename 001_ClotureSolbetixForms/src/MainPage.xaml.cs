@@ -17,7 +17,7 @@ namespace ClotureSolbetixForms
         public MainPage()
         {
             InitializeComponent();
-            versionwebview.Source = "https://appinfo.example/fence/appinfo.php?v=" + AppInfo.BuildString;
+            versionwebview.Source = AppGlobals.AppInfoServer + "/fence/appinfo.php?v=" + AppInfo.BuildString;
             Timer timer = new Timer(GetInterface, null, 0, 3600 * 1000);
         }
 
@@ -37,7 +37,7 @@ namespace ClotureSolbetixForms
                 stack.Children.Clear();
             });
 
-            var request = WebRequest.Create("https://appinfo.example/fence/appinfo.php?getinterface");
+            var request = WebRequest.Create(AppGlobals.AppInfoServer + "/fence/appinfo.php?getinterface");
             request.Method = "GET";
             var web = request.GetResponse();
             var resp = new StreamReader(web.GetResponseStream()).ReadToEnd();
@@ -71,7 +71,7 @@ namespace ClotureSolbetixForms
             }
         }
 
-        public async void WebViewNavigating(object sender, WebNavigatedEventArgs args)
+        public async void WebViewNavigating(object sender, WebNavigatingEventArgs args)
         {
           
            if (args.Url.EndsWith(".apk"))

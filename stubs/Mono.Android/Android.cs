@@ -1,10 +1,32 @@
 // Stand-in for Android's API (Mono.Android): only the types and members that the Android part calls.
 using System;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 
 namespace Android.Content
 {
     public class Context
     {
+    }
+}
+
+namespace Android.App
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ActivityAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public bool MainLauncher { get; set; }
+    }
+
+    public class Activity : Content.Context
+    {
+        // The launcher starts the activity, as Android does.
+        public void Launch() => OnCreate(null);
+
+        protected virtual void OnCreate(OS.Bundle savedInstanceState)
+        {
+        }
     }
 }
 
@@ -29,7 +51,7 @@ namespace Android.Runtime
 {
     public static class ResourceIdManager
     {
-        // Les identifiants sont déjà ceux de Resource : rien à mettre à jour.
+        // The ids in Resource are already the final ones: nothing to update.
         public static void UpdateIdValues()
         {
         }
@@ -88,7 +110,26 @@ namespace Android.Webkit
 
         public WebSettings Settings { get; } = new WebSettings();
 
+        public string Url { get; private set; }
+
         public void SetWebViewClient(WebViewClient client) => this.client = client;
+
+        public void LoadUrl(string url)
+        {
+            Url = url;
+            string text;
+            try
+            {
+                using (var http = new HttpClient())
+                    text = Regex.Replace(http.GetStringAsync(url).Result, "<[^>]*>", " ");
+            }
+            catch (Exception e)
+            {
+                text = e.GetBaseException().Message;
+            }
+            Console.WriteLine("page " + url + ": " + Regex.Replace(text, @"\s+", " ").Trim());
+            client.OnPageFinished(this, url);
+        }
 
         public void EvaluateJavascript(string script, IValueCallback resultCallback)
         {

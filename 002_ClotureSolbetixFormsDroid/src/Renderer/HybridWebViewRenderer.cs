@@ -61,7 +61,7 @@ namespace ClotureSolbetixForms.Droid.Renderer
             {
 
 
-                var jsContent = await GetJavaScriptContentForUrlAsync("https://scripts.example/webscripts/" + AppGlobals.Name + ".js");
+                var jsContent = await GetJavaScriptContentForUrlAsync(AppGlobals.ScriptsServer + "/webscripts/" + AppGlobals.Name + ".js");
 
                 view.EvaluateJavascript(jsContent, null);
             }
