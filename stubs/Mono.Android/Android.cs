@@ -98,6 +98,8 @@ namespace Android.Webkit
         public virtual void OnPageFinished(WebView view, string url)
         {
         }
+
+        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
     }
 
     public class WebView
@@ -116,6 +118,8 @@ namespace Android.Webkit
 
         public void LoadUrl(string url)
         {
+            if (client.ShouldOverrideUrlLoading(this, url))
+                return;
             Url = url;
             string text;
             try
@@ -133,6 +137,8 @@ namespace Android.Webkit
 
         public void EvaluateJavascript(string script, IValueCallback resultCallback)
         {
+            if (Settings.JavaScriptEnabled)
+                Console.WriteLine("script on " + Url + ": " + script);
         }
     }
 }

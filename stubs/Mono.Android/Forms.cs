@@ -80,6 +80,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             this.application = application;
             application.ModalPushed += (sender, e) => Show(e.Modal);
+            application.ModalPopped += (sender, e) => Console.WriteLine("closed " + e.Modal.GetType().Name);
             Show(application.MainPage);
         }
 
@@ -103,9 +104,36 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        // One typed line is one touch on the page on top.
+        // One typed line is one touch on the page on top: tap TEXT, link URL or swipe.
         public void Touch(string line)
         {
+            var page = application.MainPage.Navigation.ModalStack.LastOrDefault() ?? application.MainPage;
+            var text = line.Substring(line.IndexOf(' ') + 1);
+            if (line.StartsWith("tap "))
+                page.Descendants().OfType<Button>().FirstOrDefault(button => button.Text == text)?.SendClicked();
+            else if (line.StartsWith("link "))
+                Renderers[page].Control.LoadUrl(text);
+            else if (line == "swipe")
+                foreach (var view in page.Descendants().OfType<View>())
+                    foreach (var gesture in view.GestureRecognizers.OfType<SwipeGestureRecognizer>())
+                        gesture.SendSwiped(view, SwipeDirection.Right);
+        }
+    }
+
+    public class FormsWebViewClient : global::Android.Webkit.WebViewClient
+    {
+        readonly WebViewRenderer renderer;
+
+        public FormsWebViewClient(WebViewRenderer renderer)
+        {
+            this.renderer = renderer;
+        }
+
+        public override bool ShouldOverrideUrlLoading(global::Android.Webkit.WebView view, string url)
+        {
+            var args = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
+            renderer.Element.SendNavigating(args);
+            return args.Cancel;
         }
     }
 
@@ -125,6 +153,7 @@ namespace Xamarin.Forms.Platform.Android
             var oldElement = Element;
             Element = element;
             Control = new global::Android.Webkit.WebView(Context);
+            Control.SetWebViewClient(new FormsWebViewClient(this));
             OnElementChanged(new ElementChangedEventArgs<WebView>(oldElement, element));
             element.PropertyChanged += (sender, e) => { if (e.PropertyName == WebView.SourceProperty.PropertyName) Load(); };
             Load();

@@ -38,11 +38,11 @@ namespace ClotureSolbetixForms.Droid.Renderer
 
     }
 
-    public class CustomWebViewClient : WebViewClient
+    public class CustomWebViewClient : FormsWebViewClient
     {
         HybridWebViewRenderer renderer;
 
-        public CustomWebViewClient(HybridWebViewRenderer renderer)
+        public CustomWebViewClient(HybridWebViewRenderer renderer) : base(renderer)
         {
             this.renderer = renderer;
         }

@@ -1,0 +1,1 @@
+document.body.style.backgroundColor = '#f4f1ea';
