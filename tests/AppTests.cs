@@ -57,10 +57,13 @@ public class AppTests : IDisposable
         return from;
     }
 
+    // Taps the site's button and waits for the pop-up; answers where what the tap printed starts.
     static int Open(string site)
     {
         Seen("button " + site);
-        return Touch("tap " + site);
+        int from = Touch("tap " + site);
+        Seen("show webbrowser", from);
+        return from;
     }
 
     public void Dispose()
@@ -110,7 +113,7 @@ public class AppTests : IDisposable
     [Fact]
     public void TelLinkDialsAndIsNotLoaded()
     {
-        Seen("show webbrowser", Open("Chantiers"));
+        Open("Chantiers");
         Assert.DoesNotContain("page tel:", Seen("dial 0102030405", Touch("link tel:0102030405")));
     }
 
@@ -119,14 +122,14 @@ public class AppTests : IDisposable
     {
         var apk = server + "/fence/ClotureSolbetixForms-" + data["latest"] + ".apk";
         Seen("open " + apk, Touch("link " + apk));
-        Seen("show webbrowser", Open("Catalogue"));
+        Open("Catalogue");
         Seen("browser " + server + "/sites/catalogue.pdf", Touch("link " + server + "/sites/catalogue.pdf"));
     }
 
     [Fact]
     public void SwipeClosesThePopUp()
     {
-        Seen("show webbrowser", Open("Catalogue"));
+        Open("Catalogue");
         Seen("closed webbrowser", Touch("swipe"));
         Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
     }
