@@ -67,7 +67,7 @@ namespace Android.Net.Http
 
 namespace Android.Webkit
 {
-    public enum MixedContentHandling { AlwaysAllow, NeverAllow, CompatibilityMode }
+    public enum MixedContentHandling { AlwaysAllow, NeverAllow }
 
     public interface IValueCallback
     {

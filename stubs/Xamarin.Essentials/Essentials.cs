@@ -15,7 +15,7 @@ namespace Xamarin.Essentials
         public static void BeginInvokeOnMainThread(Action action) => action();
     }
 
-    public enum BrowserLaunchMode { SystemPreferred, External }
+    public enum BrowserLaunchMode { SystemPreferred }
 
     public static class Browser
     {
