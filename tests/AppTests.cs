@@ -86,6 +86,10 @@ public class AppTests : IDisposable
         foreach (var site in sites)
             Seen("button " + site.Key + "\n");
         Assert.Equal(sites.Count, Regex.Matches(output.ToString(), "^button ", RegexOptions.Multiline).Count);
+        AppGlobals.AppInfoServer = server + "/down"; // a refresh that fails
+        new MainPage();
+        Thread.Sleep(500);
+        AppGlobals.AppInfoServer = server;
     }
 
     [Fact]

@@ -14,16 +14,18 @@ namespace ClotureSolbetixForms
     public partial class MainPage : ContentPage
     {
         public String maestrojs = "";
+        Timer timer;
         public MainPage()
         {
             InitializeComponent();
             versionwebview.Source = AppGlobals.AppInfoServer + "/fence/appinfo.php?v=" + AppInfo.BuildString;
-            Timer timer = new Timer(GetInterface, null, 0, 3600 * 1000);
+            timer = new Timer(GetInterface, null, 0, 3600 * 1000);
         }
 
         private async void OpenBrowser(object sender, EventArgs e)
         {
             String url = ((Xamarin.Forms.Button)sender).ClassId;
+            AppGlobals.Name = "";
             var popup = new webbrowser("");
             popup.js = "";
             popup.Navigate(url);
@@ -37,11 +39,21 @@ namespace ClotureSolbetixForms
                 stack.Children.Clear();
             });
 
-            var request = WebRequest.Create(AppGlobals.AppInfoServer + "/fence/appinfo.php?getinterface");
-            request.Method = "GET";
-            var web = request.GetResponse();
-            var resp = new StreamReader(web.GetResponseStream()).ReadToEnd();
-            var data = JsonConvert.DeserializeObject<Dictionary<string, string>>(resp);
+            Dictionary<string, string> data;
+            try
+            {
+                var request = WebRequest.Create(AppGlobals.AppInfoServer + "/fence/appinfo.php?getinterface");
+                request.Method = "GET";
+                using (var web = request.GetResponse())
+                {
+                    var resp = new StreamReader(web.GetResponseStream()).ReadToEnd();
+                    data = JsonConvert.DeserializeObject<Dictionary<string, string>>(resp);
+                }
+            }
+            catch (Exception)
+            {
+                return;
+            }
             foreach (var item in data)
             {
                 Xamarin.Forms.Button newButton = new Xamarin.Forms.Button

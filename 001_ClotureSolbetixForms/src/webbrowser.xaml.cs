@@ -12,11 +12,12 @@ namespace ClotureSolbetixForms
     {
         public String js;
         public String name;
+        Timer timer;
         public webbrowser(String name)
         {
             InitializeComponent();
             this.name = name;
-            Timer timer = new Timer(Close, null, 12*3600*1000, 12 * 3600 * 1000);
+            timer = new Timer(Close, null, 12*3600*1000, 12 * 3600 * 1000);
 
             SwipeGestureRecognizer gesture = new SwipeGestureRecognizer();
              
@@ -42,6 +43,11 @@ namespace ClotureSolbetixForms
             {
                  Browser.OpenAsync(e.Url, BrowserLaunchMode.SystemPreferred);
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            timer.Dispose();
         }
 
         void OnSwiped(object sender, SwipedEventArgs e)
