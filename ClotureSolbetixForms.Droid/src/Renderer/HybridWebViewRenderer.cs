@@ -80,9 +80,7 @@ namespace ClotureSolbetixForms.Droid.Renderer
 
                     if (response.IsSuccessStatusCode)
                     {
-                        var jsContent = await response.Content.ReadAsStringAsync();
-
-                        return jsContent;
+                        return await response.Content.ReadAsStringAsync();
                     }
                 }
             }
