@@ -36,7 +36,7 @@ namespace Android.OS
     {
     }
 
-    public enum BuildVersionCodes { Tiramisu = 33 }
+    public enum BuildVersionCodes { Lollipop = 21, Tiramisu = 33 }
 
     public static class Build
     {

@@ -27,7 +27,7 @@ namespace ClotureSolbetixForms.Droid.Renderer
                 Control.Settings.JavaScriptEnabled = true;
                 Control.Settings.DomStorageEnabled = true;
                 Control.Settings.SavePassword = true;
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 {
                     Control.Settings.MixedContentMode = MixedContentHandling.AlwaysAllow;
                 }
