@@ -66,7 +66,7 @@ namespace ClotureSolbetixForms
                     Padding = new Thickness(0, 5),
                 };
 
-                newButton.Clicked += (object e, EventArgs ea) =>
+                newButton.Clicked += (object sender, EventArgs e) =>
                 {
                     AppGlobals.Name = item.Key;
                     var popup = new webbrowser(item.Key);
